@@ -487,8 +487,8 @@ namespace DordeVo
                 {
                     // Blank 16 by 16 bitmaps stand in the report when a signature column is null,
                     // so the report never receives a null image.
-                    Image sig = new Bitmap(16, 16, PixelFormat.Format16bppArgb1555);
-                    Image rep = new Bitmap(16, 16, PixelFormat.Format16bppArgb1555);
+                    Image sig = new Bitmap(16, 16, PixelFormat.Format32bppArgb);
+                    Image rep = new Bitmap(16, 16, PixelFormat.Format32bppArgb);
 
                     if (PFQuoteReportInfo.ClientSignature != null)
                     {

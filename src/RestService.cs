@@ -13,7 +13,7 @@ using System.Threading.Tasks;
 
 using Newtonsoft.Json;
 
-using RestClasses;
+using static DordeVo.RestClasses;
 
 namespace DordeVo
 {

@@ -90,8 +90,8 @@ namespace DordeVo
             Signatures Res = new clsPFGeneral.Signatures();
             // A blank 16x16 placeholder keeps the signature non-null when capture is cancelled;
             // check the Captured flags rather than the image.
-            Image CusSig = new Bitmap(16, 16, System.Drawing.Imaging.PixelFormat.Format16bppArgb1555);
-            Image RepSig = new Bitmap(16, 16, System.Drawing.Imaging.PixelFormat.Format16bppArgb1555);
+            Image CusSig = new Bitmap(16, 16, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            Image RepSig = new Bitmap(16, 16, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 
             // Capture Customer Signature
             frmSignatureCapture frmSign = new frmSignatureCapture();

@@ -5,8 +5,7 @@ using System.Data.Linq;
 using System.Linq;
 using MelvinixDataLib;
 using DordeVo;
-using DevExpress.Data;
-using DevExpress.Data.Filtering;
+using MelvinixCore.Utilities;
 
 namespace DordeVo
 {

@@ -1,0 +1,11 @@
+namespace MelvinixCore.Classes
+{
+    public static class eNums
+    {
+        public enum MailType
+        {
+            Quote,
+            Customers,
+        }
+    }
+}
