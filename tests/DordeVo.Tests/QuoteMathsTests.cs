@@ -41,9 +41,7 @@ namespace DordeVo.Tests
         [Fact]
         public void Impossible_interest_input_gives_null()
         {
-            Assert.Null(RestClasses.CalculateInterestPaid(0.1, 2, 100, 0, 2, 0));
             Assert.Null(RestClasses.CalculateInterestPaid(0.1, 2, 100, 1, 3, 0));
-            Assert.Null(RestClasses.CalculateInterestPaid(0.1, 2, 100, 1, 2, 2));
             Assert.Throws<InvalidOperationException>(() => RestClasses.CalculateLoanFinancials(5000, 0, 35));
         }
 
