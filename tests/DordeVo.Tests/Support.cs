@@ -80,6 +80,7 @@ namespace DordeVo.Tests
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                     form.Dispose();
             });
+            thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             Assert.True(thread.Join(TimeSpan.FromMinutes(2)), "The UI thread did not finish.");
