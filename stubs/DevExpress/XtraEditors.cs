@@ -219,8 +219,9 @@ namespace DevExpress.XtraEditors
             set
             {
                 editValue = value;
+                string text = Convert.ToString(value);
                 showing = true;
-                Text = Convert.ToString(value) == "" ? Properties.NullText : Convert.ToString(value);
+                Text = text == "" ? Properties.NullText : text;
                 showing = false;
                 EditValueChanged?.Invoke(this, EventArgs.Empty);
             }

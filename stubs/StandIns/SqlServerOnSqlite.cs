@@ -78,7 +78,11 @@ namespace StandIns
                 this.inner = inner;
             }
 
-            public override string CommandText { get; set; }
+            public override string CommandText
+            {
+                get => inner.CommandText;
+                set => inner.CommandText = ToSqlite(value);
+            }
             public override int CommandTimeout { get => inner.CommandTimeout; set => inner.CommandTimeout = value; }
             public override CommandType CommandType { get => inner.CommandType; set => inner.CommandType = value; }
             public override bool DesignTimeVisible { get; set; }
@@ -101,23 +105,9 @@ namespace StandIns
             public override void Prepare() => inner.Prepare();
             protected override DbParameter CreateDbParameter() => inner.CreateParameter();
 
-            public override int ExecuteNonQuery()
-            {
-                inner.CommandText = ToSqlite(CommandText);
-                return inner.ExecuteNonQuery();
-            }
-
-            public override object ExecuteScalar()
-            {
-                inner.CommandText = ToSqlite(CommandText);
-                return inner.ExecuteScalar();
-            }
-
-            protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
-            {
-                inner.CommandText = ToSqlite(CommandText);
-                return inner.ExecuteReader(behavior);
-            }
+            public override int ExecuteNonQuery() => inner.ExecuteNonQuery();
+            public override object ExecuteScalar() => inner.ExecuteScalar();
+            protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => inner.ExecuteReader(behavior);
 
             /// <summary>
             /// TOP (n) becomes LIMIT n, SCOPE_IDENTITY() becomes last_insert_rowid(), and the blank

@@ -54,6 +54,22 @@ namespace DordeVo.Tests
             }).ToArray();
         }
 
+        /// <summary>The figures as the report prints them.</summary>
+        private static HashSet<string> PrintedFigures()
+        {
+            return new HashSet<string>(ExpectedFigures().SelectMany(figures => figures).Select(v => v.ToString("0.00")));
+        }
+
+        /// <summary>Calculates, presses e-Mail and gives the mail form with its To, Subject and attachment as shown.</summary>
+        private static (frmSendMailC, (string, string, string)) EMailQuote(string custNumber)
+        {
+            frmAllTerms form = Open(custNumber);
+            Click(form, "btnCalcAllTerms");
+            Click(form, "btnMail");
+            frmSendMailC mail = Application.OpenForms.OfType<frmSendMailC>().Single();
+            return (mail, (Support.Find<TextEdit>(mail, "txtTo").Text, Support.Find<TextEdit>(mail, "txtSubject").Text, Support.Find<Label>(mail, "lblAttachment").Text));
+        }
+
         [Fact]
         public void Opening_shows_the_request_with_zero_figures_and_hides_mail_and_print()
         {
@@ -123,7 +139,7 @@ namespace DordeVo.Tests
             Assert.Contains("Anna", previewed);
             Assert.Contains("anna.botha@example.com", previewed);
             Assert.Contains("12 Months", previewed);
-            Assert.Superset(new HashSet<string>(ExpectedFigures().SelectMany(figures => figures).Select(v => v.ToString("0.00"))), new HashSet<string>(previewed));
+            Assert.Superset(PrintedFigures(), new HashSet<string>(previewed));
         }
 
         private static string Temp(string file)
@@ -139,12 +155,9 @@ namespace DordeVo.Tests
             {
                 Support.OnUiThread(() =>
                 {
-                    frmAllTerms form = Open("NA");
-                    Click(form, "btnCalcAllTerms");
-                    Click(form, "btnMail");
-                    frmSendMailC mail = Application.OpenForms.OfType<frmSendMailC>().Single();
+                    (frmSendMailC mail, (string, string, string) shown) = EMailQuote("NA");
 
-                    Assert.Equal(("anna.botha@example.com", "QuaraRio Quotation", "QuaraRio Quotation Quote.pdf"), (Support.Find<TextEdit>(mail, "txtTo").Text, Support.Find<TextEdit>(mail, "txtSubject").Text, Support.Find<Label>(mail, "lblAttachment").Text));
+                    Assert.Equal(("anna.botha@example.com", "QuaraRio Quotation", "QuaraRio Quotation Quote.pdf"), shown);
                     Click(mail, "btnSend");
                     Assert.True(mail.IsDisposed);
                 });
@@ -160,7 +173,7 @@ namespace DordeVo.Tests
                 {
                     string[] words = document.GetPage(1).GetWords().Select(w => w.Text).ToArray();
                     Assert.Contains("Anna", words);
-                    Assert.Superset(new HashSet<string>(ExpectedFigures().SelectMany(figures => figures).Select(v => v.ToString("0.00"))), new HashSet<string>(words));
+                    Assert.Superset(PrintedFigures(), new HashSet<string>(words));
                 }
             }
         }
@@ -172,12 +185,7 @@ namespace DordeVo.Tests
             Support.Insert(new Customer { CustomerNumber = "1042", CustomerName = "Botha", EmailAddress = "accounts@botha.example.com" });
             Support.OnUiThread(() =>
             {
-                frmAllTerms form = Open(" 1042 ");
-                Click(form, "btnCalcAllTerms");
-                Click(form, "btnMail");
-                frmSendMailC mail = Application.OpenForms.OfType<frmSendMailC>().Single();
-
-                Assert.Equal(("accounts@botha.example.com", "C1042/PFQUOTE/", "QuaraRio Quotation1042.pdf"), (Support.Find<TextEdit>(mail, "txtTo").Text, Support.Find<TextEdit>(mail, "txtSubject").Text, Support.Find<Label>(mail, "lblAttachment").Text));
+                Assert.Equal(("accounts@botha.example.com", "C1042/PFQUOTE/", "QuaraRio Quotation1042.pdf"), EMailQuote(" 1042 ").Item2);
             });
             Assert.True(File.Exists(Temp("QuaraRio Quotation1042.pdf")));
         }

@@ -117,8 +117,9 @@ namespace DordeVo.Tests
                 Support.WhenShown(f => f is frmSignatureCapture, customer =>
                 {
                     Control surface = Support.Find<PictureBox>(customer, "picSignature");
-                    surface.GetType().GetMethod("OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(surface, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 10, 20, 0) });
-                    surface.GetType().GetMethod("OnMouseMove", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(surface, new object[] { new MouseEventArgs(MouseButtons.Left, 0, 110, 20, 0) });
+                    void Mouse(string handler, int clicks, int x) => typeof(Control).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(surface, new object[] { new MouseEventArgs(MouseButtons.Left, clicks, x, 20, 0) });
+                    Mouse("OnMouseDown", 1, 10);
+                    Mouse("OnMouseMove", 0, 110);
                     Support.WhenShown(f => f is frmSignatureCapture capture && capture.grpSignature.Text == "Capture Representative Signature", rep => Support.Find<Button>(rep, "btnCancel").PerformClick());
                     Support.Find<Button>(customer, "btnOK").PerformClick();
                 });
