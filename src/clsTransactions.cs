@@ -334,7 +334,7 @@ namespace DordeVo
                     double Exc = 0;
                     foreach (var item in ListInv)
                     {
-                        Exc += item.TAX > 0 ? (double)item.Total.Value / ((item.TAX / 100) + 1) : (double)item.Total.Value;
+                        Exc += item.TAX > 0 ? (double)item.Discounted_Total.Value / ((item.TAX / 100) + 1) : (double)item.Discounted_Total.Value;
                     }
                     double VAT = IncTotal - Math.Round(Exc, 2);
                     IVH.Inclusive = (decimal)IncTotal;

@@ -116,7 +116,7 @@ namespace DordeVo.Tests
         {
             Support.Insert(new PFConfig { PFStorage = 2 });
             Support.Insert(new InvoiceHeader { InvoiceNumber = "INV100", CustomerNumber = "C001", Warehouse = "GENERAL", Inclusive = 1000m });
-            Support.Insert(new InvoiceLine { InvoiceNumber = "INV100", PartNumber = "CHAIR", Total = 1000, Discounted_Total = 1000, TAX = 15 });
+            Support.Insert(new InvoiceLine { InvoiceNumber = "INV100", PartNumber = "CHAIR", Total = 1050, Discounted_Total = 1000, TAX = 15 });
             Support.Insert(new Journal { Client = "C001", Reference = "INV100", JournalDesc = "Invoice", RefInv = "INV100", Amount = 1000 });
             Support.Insert(new Payment { InvoiceNumber = "INV100", CustomerNumber = "C001", AmountDue = 1000 });
 
