@@ -14,7 +14,8 @@ namespace MelvinixCore
     /// <summary>
     /// Mail form with To, Subject, a body and one attachment. For MType Customers with no SendTo the
     /// message goes to customer MTypeNumber's e-mail address. Send delivers it through the SMTP server
-    /// named by the appSettings SmtpHost, SmtpPort and MailFrom, then closes the form.
+    /// named by the appSettings SmtpHost, SmtpPort and MailFrom, then closes the form; when it cannot
+    /// be sent, the reason is shown and the form stays open for another try.
     /// </summary>
     public class frmSendMailC : XtraForm
     {
@@ -68,11 +69,19 @@ namespace MelvinixCore
 
         private void btnSend_Click(object sender, EventArgs e)
         {
-            using (MailMessage message = new MailMessage(ConfigurationManager.AppSettings["MailFrom"], this.txtTo.Text, this.txtSubject.Text, this.txtBody.Text))
+            try
             {
-                message.Attachments.Add(new Attachment(this.MailAttachment));
-                SmtpClient client = new SmtpClient(ConfigurationManager.AppSettings["SmtpHost"], Convert.ToInt32(ConfigurationManager.AppSettings["SmtpPort"]));
-                client.Send(message);
+                using (MailMessage message = new MailMessage(ConfigurationManager.AppSettings["MailFrom"], this.txtTo.Text, this.txtSubject.Text, this.txtBody.Text))
+                {
+                    message.Attachments.Add(new Attachment(this.MailAttachment));
+                    SmtpClient client = new SmtpClient(ConfigurationManager.AppSettings["SmtpHost"], Convert.ToInt32(ConfigurationManager.AppSettings["SmtpPort"]));
+                    client.Send(message);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.GetBaseException().Message, "Mail not sent", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return;
             }
             base.Close();
         }

@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Media;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
@@ -196,7 +198,8 @@ namespace DevExpress.XtraEditors
 
     /// <summary>
     /// A text box whose bindable EditValue is shown as its text, or NullText while it is empty;
-    /// what the user types becomes the EditValue.
+    /// what the user types becomes the EditValue. With a RegEx mask, a value that does not match
+    /// it as a whole is refused when the user leaves the editor.
     /// </summary>
     public class TextEdit : TextBox
     {
@@ -225,6 +228,24 @@ namespace DevExpress.XtraEditors
                 showing = false;
                 EditValueChanged?.Invoke(this, EventArgs.Empty);
             }
+        }
+
+        /// <summary>
+        /// Cancels validation, keeping the focus here, while the value does not match the RegEx mask. The
+        /// mask is read as a .NET regular expression, in which DevExpress's "++" is one "+".
+        /// </summary>
+        protected override void OnValidating(CancelEventArgs e)
+        {
+            MaskProperties mask = Properties.Mask;
+            string value = Convert.ToString(EditValue);
+            if (mask.MaskType == MaskType.RegEx && value != "" && !Regex.IsMatch(value, "\\A(?:" + mask.EditMask.Replace("++", "+") + ")\\z"))
+            {
+                e.Cancel = true;
+                if (mask.BeepOnError)
+                    SystemSounds.Beep.Play();
+                return;
+            }
+            base.OnValidating(e);
         }
 
         protected override void OnTextChanged(EventArgs e)

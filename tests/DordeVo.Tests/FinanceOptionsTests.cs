@@ -179,6 +179,36 @@ namespace DordeVo.Tests
         }
 
         [Fact]
+        public void A_mail_that_cannot_be_sent_stays_open_until_to_is_corrected()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "dordevo-mail-" + Guid.NewGuid().ToString("N"));
+            using (new SmtpSink(2526, folder))
+            {
+                Support.OnUiThread(() =>
+                {
+                    frmSendMailC mail = EMailQuote("NA").Item1;
+                    TextEdit to = Support.Find<TextEdit>(mail, "txtTo");
+                    to.Text = "";
+                    bool told = false;
+                    Support.WhenShown(f => f.Text == "Mail not sent", box =>
+                    {
+                        told = true;
+                        box.Close();
+                    });
+                    Click(mail, "btnSend");
+
+                    Assert.True(told);
+                    Assert.False(mail.IsDisposed);
+                    Assert.Empty(Directory.GetFiles(folder));
+                    to.Text = "anna@example.com";
+                    Click(mail, "btnSend");
+                    Assert.True(mail.IsDisposed);
+                    Assert.Contains("To: anna@example.com", File.ReadAllText(Directory.GetFiles(folder).Single()));
+                });
+            }
+        }
+
+        [Fact]
         public void EMail_for_a_customer_goes_to_the_customers_address_with_the_customer_subject()
         {
             Support.NewDatabase();
