@@ -353,9 +353,8 @@ namespace DordeVo
 
             //Loan Amounts
             QR.LoanAmount = Math.Round(Resp.LoanAmount, 2);
-            // The value stored as the monthly interest rate is the total interest in rands, not a
-            // rate.
-            QR.MonthlyInterestRate = Math.Round(Resp.TotalInterest, 2);
+            // InterestRate is the yearly percentage, so 23.4 gives a monthly rate of 1.95.
+            QR.MonthlyInterestRate = Math.Round(Resp.InterestRate / 12, 2);
             QR.MonthlyInstalment = Math.Round(Resp.MonthlyDeduction, 2);
             QR.LifeInsurance = Math.Round(Resp.Insurance, 2);
             // Resp.Fees holds the invoice levy (see CalculateLoanFinancials), so that levy is what
@@ -465,77 +464,78 @@ namespace DordeVo
 
             try
             {
-                var DXPF = new MelvinixDataContext();
-                var PFF = new PFFinance();
+                using (var DXPF = new MelvinixDataContext())
+                {
+                    var PFF = new PFFinance();
 
-                PFF.CustomerNumber = IVH.CustomerNumber;
-                PFF.CustomerName = IVH.CustomerName;
-                PFF.InvoiceNumber = IVH.InvoiceNumber;
-                PFF.ApplicationDate = DateTime.Now;
-                // Throws FormatException if Resp.QuoteGuid is not a GUID string. That is caught
-                // below, and 0 is returned.
-                PFF.QuoteGUID = new Guid(Resp.QuoteGuid);
-                PFF.QuoteAccepted = false;
-                PFF.QuoteApproved = false;
-                PFF.QuoteRejectReason = "NA";
-                PFF.QuoteStatus = "WaitingAcceptance";
-                PFF.LoanApplicationID = 0;
-                PFF.LoanAmount = Math.Round(Resp.LoanAmount, 2);
-                // A deposit counts as paid whenever it is above zero.
-                PFF.DepositoPaid = (double)IVH.Deposit > 0 ? true : false;
-                PFF.DepositoAmount = (double)IVH.Deposit;
-                PFF.DepositoReceiptNumber = IVH.CustomerNumber;
-                PFF.LoanTerms = Resp.Terms;
-                PFF.LoanFirstDate = CLRR.DateOfFirstDeduction;
-                PFF.Installment = Resp.MonthlyDeduction;
-                PFF.PFAmount = Math.Round(Resp.AmountRepayable, 2);
-                PFF.PFAmountPaid = false;
-                // Date columns for events that have not happened yet are filled with the current
-                // time, alongside their false flags.
-                PFF.PFDatePaid = DateTime.Now;
-                PFF.IDDocUploaded = false;
-                // Guid.Empty, paired with the false "Uploaded" flags, marks documents not yet
-                // received.
-                PFF.IDDocFileGUID = Guid.Empty;
-                PFF.ProofOfAddressUploaded = false;
-                PFF.ProofOfAddressFileGUID = Guid.Empty;
-                PFF.SignedQuoteUploaded = false;
-                PFF.QuoteFileGUID = Guid.Empty;
-                PFF.SignedContractUploaded = false;
-                PFF.ContractFileGUID = Guid.Empty;
-                PFF.SettlementRequested = false;
-                // The settlement amount starts as the full amount repayable.
-                PFF.SettlementAmount = Math.Round(Resp.AmountRepayable, 2);
-                PFF.SettlementDate = DateTime.Now;
-                PFF.SettlementPaidByCust = false;
-                PFF.SettlementPaidToFin = false;
-                PFF.LoanPaidInFullConfirmed = false;
-                PFF.AllowItemRelease = false;
-                PFF.ItemsReleased = false;
-                PFF.ReleasedDate = DateTime.Now;
-                PFF.ContractCancelled = false;
-                PFF.ContractCancelDate = DateTime.Now;
-                PFF.ContractCancelReason = "";
-                PFF.ContractCancelPenalty = false;
-                PFF.ContractCancelPenaltyAmount = 0.0;
-                PFF.InvoiceUploaded = false;
-                PFF.LoanAppStatus = "PreApproval";
-                PFF.MonthlyGrossIncome = (double)CLRR.PersonFinancials.MonthlyGrossIncome;
-                PFF.Expenses = (double)CLRR.PersonFinancials.Expenses;
-                PFF.CreditRepayments = (double)CLRR.PersonFinancials.CreditRepayments;
-                PFF.MaintenanceDependents = (double)CLRR.PersonFinancials.MaintenanceDependents;
-                PFF.DiscretionaryIncome = (double)CLRR.PersonFinancials.DiscretionaryIncome;
-                PFF.PayslipReceived = false;
-                PFF.BankStatementReceived = false;
+                    PFF.CustomerNumber = IVH.CustomerNumber;
+                    PFF.CustomerName = IVH.CustomerName;
+                    PFF.InvoiceNumber = IVH.InvoiceNumber;
+                    PFF.ApplicationDate = DateTime.Now;
+                    // Throws FormatException if Resp.QuoteGuid is not a GUID string. That is caught
+                    // below, and 0 is returned.
+                    PFF.QuoteGUID = new Guid(Resp.QuoteGuid);
+                    PFF.QuoteAccepted = false;
+                    PFF.QuoteApproved = false;
+                    PFF.QuoteRejectReason = "NA";
+                    PFF.QuoteStatus = "WaitingAcceptance";
+                    PFF.LoanApplicationID = 0;
+                    PFF.LoanAmount = Math.Round(Resp.LoanAmount, 2);
+                    // A deposit counts as paid whenever it is above zero.
+                    PFF.DepositoPaid = (double)IVH.Deposit > 0 ? true : false;
+                    PFF.DepositoAmount = (double)IVH.Deposit;
+                    PFF.DepositoReceiptNumber = IVH.CustomerNumber;
+                    PFF.LoanTerms = Resp.Terms;
+                    PFF.LoanFirstDate = CLRR.DateOfFirstDeduction;
+                    PFF.Installment = Resp.MonthlyDeduction;
+                    PFF.PFAmount = Math.Round(Resp.AmountRepayable, 2);
+                    PFF.PFAmountPaid = false;
+                    // Date columns for events that have not happened yet are filled with the current
+                    // time, alongside their false flags.
+                    PFF.PFDatePaid = DateTime.Now;
+                    PFF.IDDocUploaded = false;
+                    // Guid.Empty, paired with the false "Uploaded" flags, marks documents not yet
+                    // received.
+                    PFF.IDDocFileGUID = Guid.Empty;
+                    PFF.ProofOfAddressUploaded = false;
+                    PFF.ProofOfAddressFileGUID = Guid.Empty;
+                    PFF.SignedQuoteUploaded = false;
+                    PFF.QuoteFileGUID = Guid.Empty;
+                    PFF.SignedContractUploaded = false;
+                    PFF.ContractFileGUID = Guid.Empty;
+                    PFF.SettlementRequested = false;
+                    // The settlement amount starts as the full amount repayable.
+                    PFF.SettlementAmount = Math.Round(Resp.AmountRepayable, 2);
+                    PFF.SettlementDate = DateTime.Now;
+                    PFF.SettlementPaidByCust = false;
+                    PFF.SettlementPaidToFin = false;
+                    PFF.LoanPaidInFullConfirmed = false;
+                    PFF.AllowItemRelease = false;
+                    PFF.ItemsReleased = false;
+                    PFF.ReleasedDate = DateTime.Now;
+                    PFF.ContractCancelled = false;
+                    PFF.ContractCancelDate = DateTime.Now;
+                    PFF.ContractCancelReason = "";
+                    PFF.ContractCancelPenalty = false;
+                    PFF.ContractCancelPenaltyAmount = 0.0;
+                    PFF.InvoiceUploaded = false;
+                    PFF.LoanAppStatus = "PreApproval";
+                    PFF.MonthlyGrossIncome = (double)CLRR.PersonFinancials.MonthlyGrossIncome;
+                    PFF.Expenses = (double)CLRR.PersonFinancials.Expenses;
+                    PFF.CreditRepayments = (double)CLRR.PersonFinancials.CreditRepayments;
+                    PFF.MaintenanceDependents = (double)CLRR.PersonFinancials.MaintenanceDependents;
+                    PFF.DiscretionaryIncome = (double)CLRR.PersonFinancials.DiscretionaryIncome;
+                    PFF.PayslipReceived = false;
+                    PFF.BankStatementReceived = false;
 
-                DXPF.PFFinances.InsertOnSubmit(PFF);
-                DXPF.SubmitChanges();
+                    DXPF.PFFinances.InsertOnSubmit(PFF);
+                    DXPF.SubmitChanges();
 
-                // Reads the highest ID in the table after the insert, not a value tied to this
-                // particular row.
-                QuoteID = DXPF.PFFinances.Max(u => u.ID);
+                    // SubmitChanges has read this row's own identity back into PFF.ID.
+                    QuoteID = PFF.ID;
 
-                return QuoteID;
+                    return QuoteID;
+                }
 
             }
             catch (Exception FE) {return QuoteID; };
@@ -544,22 +544,25 @@ namespace DordeVo
         }
 
         /// <summary>
-        /// Links a lender loan application to the finance row with the matching quote GUID. Errors
-        /// are swallowed, so a failed update leaves no trace to the caller.
+        /// Links a lender loan application to the finance row with the matching quote GUID; false
+        /// when the update fails.
         /// </summary>
-        static public void UpdatePFFinanceRecord(Guid QuoteGuid,int LoanApplicationID)
+        static public bool UpdatePFFinanceRecord(Guid QuoteGuid,int LoanApplicationID)
         {
             try
             {
-                var DXPF = new MelvinixDataContext();
+                using (var DXPF = new MelvinixDataContext())
+                {
 
-                // LINQ to SQL turns the {0}/{1} placeholders into SQL parameters, so the values
-                // are not spliced into the text.
-                var query = @"UPDATE PFFinance set LoanApplicationID = {0} WHERE QuoteGUID = {1} ";
+                    // LINQ to SQL turns the {0}/{1} placeholders into SQL parameters, so the values
+                    // are not spliced into the text.
+                    var query = @"UPDATE PFFinance set LoanApplicationID = {0} WHERE QuoteGUID = {1} ";
 
-                DXPF.ExecuteCommand(query, new object[] { LoanApplicationID, QuoteGuid });
+                    DXPF.ExecuteCommand(query, new object[] { LoanApplicationID, QuoteGuid });
+                }
+                return true;
             }
-            catch (Exception FE) { };
+            catch (Exception FE) { return false; };
 
 
         }
@@ -568,7 +571,7 @@ namespace DordeVo
         /// Saves report data from a computed quote. The bank fields start as "NA" until
         /// UpdateQuoteReportInfoBankInfo fills them.
         /// </summary>
-        static public void InsertQuoteReportInfo(RestClasses.QuoteReport QR,int QuoteID,string LoanNumber)
+        static public bool InsertQuoteReportInfo(RestClasses.QuoteReport QR,int QuoteID,string LoanNumber)
         {
             //insert
             try
@@ -605,8 +608,9 @@ namespace DordeVo
                     DXPF.PFQuoteReportInfos.InsertOnSubmit(pfqr);
                     DXPF.SubmitChanges();
                 }
+                return true;
             }
-            catch (Exception FE) { };
+            catch (Exception FE) { return false; };
 
 
         }
@@ -615,7 +619,7 @@ namespace DordeVo
         /// Builds report data from an existing finance row and the customer record. Rate,
         /// insurance, fees, title and gender are fixed values here, not read from the data.
         /// </summary>
-        static public void InsertQuoteReportInfo(PFFinance PF,int QuoteID,string LoanNumber,string CustomerNumber)
+        static public bool InsertQuoteReportInfo(PFFinance PF,int QuoteID,string LoanNumber,string CustomerNumber)
         {
             //insert
             try
@@ -624,7 +628,7 @@ namespace DordeVo
                 {
                     MelvinixDataLib.Customer  Cust = new Customer();
                     // If no customer matches, Cust is null. The property reads below then throw,
-                    // the throw is caught, and nothing is saved.
+                    // the throw is caught, nothing is saved and false is returned.
                     Cust = DX.Customers.Where(x => x.CustomerNumber==CustomerNumber).FirstOrDefault();
                     
 
@@ -640,9 +644,8 @@ namespace DordeVo
                     pfqr.Terms = PF.LoanTerms;
                     pfqr.ContractDate = (DateTime)PF.ApplicationDate;
                     pfqr.DateOfFirstDeduction = (DateTime)PF.LoanFirstDate;
-                    // The final date here is Terms months after the first, one month later than in
-                    // GetQuoteReportData, which uses Terms - 1.
-                    pfqr.DateOfFinalDeduction = pfqr.DateOfFirstDeduction.AddMonths(pfqr.Terms);
+                    // Terms - 1, as in GetQuoteReportData: the first deduction counts as month one.
+                    pfqr.DateOfFinalDeduction = pfqr.DateOfFirstDeduction.AddMonths(pfqr.Terms - 1);
                     pfqr.Title = "Mr";
                     pfqr.Gender = "M";
                     pfqr.FullName = Cust.CustomerName + " " +Cust.CustomertFirstName;
@@ -662,8 +665,9 @@ namespace DordeVo
                     DX.PFQuoteReportInfos.InsertOnSubmit(pfqr);
                     DX.SubmitChanges();
                 }
+                return true;
             }
-            catch (Exception FE) {  };
+            catch (Exception FE) { return false; };
 
 
         }
@@ -674,7 +678,7 @@ namespace DordeVo
         /// Stores both signatures as JPEG bytes on the quote's report row. Both images must be
         /// non-null.
         /// </summary>
-        static public void UpdateQuoteReportInfoSignatures(int QuoteID, Image CustSignature, Image RepSignature)
+        static public bool UpdateQuoteReportInfoSignatures(int QuoteID, Image CustSignature, Image RepSignature)
         {
             try
             {
@@ -697,24 +701,25 @@ namespace DordeVo
 
                     PFQuoteReportInfo pfqr = new PFQuoteReportInfo();
 
-                    // A missing row gives null, the assignment throws, and the catch hides it, so
-                    // nothing is saved.
+                    // A missing row gives null, the assignment throws, and the catch returns false,
+                    // so nothing is saved.
                     pfqr = DXPF.PFQuoteReportInfos.Where(x => x.QuoteID == QuoteID).FirstOrDefault();
                     pfqr.ClientSignature = CustArray;
                     pfqr.RepSignature = RepArray;
                     DXPF.SubmitChanges();
                 }
+                return true;
             }
-            catch (Exception FE) {  };
+            catch (Exception FE) { return false; };
 
 
         }
 
         /// <summary>
         /// Fills in the bank and town fields left as "NA" when the report row was inserted. A
-        /// missing QuoteID is silently ignored.
+        /// missing QuoteID gives false.
         /// </summary>
-        static public void UpdateQuoteReportInfoBankInfo(int QuoteID,string Bank,string AccountHolderName,
+        static public bool UpdateQuoteReportInfoBankInfo(int QuoteID,string Bank,string AccountHolderName,
        string AccountNumber,string Town)
         {
             try
@@ -734,8 +739,9 @@ namespace DordeVo
                     pfqr.Town = Town;
                     DXPF.SubmitChanges();
                 }
+                return true;
             }
-            catch (Exception FE) { };
+            catch (Exception FE) { return false; };
 
 
         }

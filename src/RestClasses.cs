@@ -8,7 +8,7 @@
  * UpdateQuoteReportInfoSignatures and UpdateQuoteReportInfoBankInfo, and read back into a
  * QuoteReport by GetQuoteReportData(int). The updates and the reader act on the first row with
  * that QuoteID, so the insert must run first. Every database method opens its own data context and
- * catches every exception, so a failure shows up only as a zero return or an unchanged row.
+ * catches every exception, so a failure shows up only as a zero or false return.
  */
 using System;
 using System.Collections.Generic;
@@ -453,7 +453,8 @@ namespace DordeVo
             // Math.Round on a double defaults to rounding halves to even, so 0.125 becomes 0.12,
             // not 0.13.
             QR.LoanAmount = Math.Round(Resp.LoanAmount, 2);
-            QR.MonthlyInterestRate = Math.Round(Resp.TotalInterest, 2);
+            // InterestRate is the yearly percentage, so 23.4 gives a monthly rate of 1.95.
+            QR.MonthlyInterestRate = Math.Round(Resp.InterestRate / 12, 2);
             QR.MonthlyInstalment = Math.Round(Resp.MonthlyDeduction, 2);
             QR.LifeInsurance = Math.Round(Resp.Insurance, 2);
             // The fee is converted to decimal before rounding because the report's InitiationFee
@@ -544,78 +545,79 @@ namespace DordeVo
             int rValue = 0;
             try
             {
-                var MelvinixData = new MelvinixDataLib.MelvinixDataContext();
-                MelvinixDataLib.PFFinance PFF = new MelvinixDataLib.PFFinance();
+                using (var MelvinixData = new MelvinixDataLib.MelvinixDataContext())
+                {
+                    MelvinixDataLib.PFFinance PFF = new MelvinixDataLib.PFFinance();
 
-                PFF.CustomerNumber = IVH.CustomerNumber;
-                PFF.CustomerName = IVH.CustomerName;
-                PFF.InvoiceNumber = IVH.InvoiceNumber;
-                PFF.ApplicationDate = DateTime.Now;
-                // Parsing the quote GUID happens before any insert, so a bad GUID throws here, is
-                // caught, and leaves the table unchanged.
-                PFF.QuoteGUID = new Guid(Resp.QuoteGuid);
-                // Every new record starts unaccepted, unapproved, with no loan application, no
-                // uploads and no settlement or cancellation, and the later update methods change
-                // these columns.
-                PFF.QuoteAccepted = false;
-                PFF.QuoteApproved = false;
-                PFF.QuoteRejectReason = "NA";
-                PFF.QuoteStatus = "WaitingAcceptance";
-                PFF.LoanApplicationID = 0;
-                PFF.LoanAmount = Math.Round(Resp.LoanAmount, 2);
-                // The paid flag is derived from the invoice deposit, so a zero deposit records
-                // false with an amount of 0.
-                PFF.DepositoPaid = IVH.Deposit > 0;
-                PFF.DepositoAmount = (double)IVH.Deposit;
-                PFF.DepositoReceiptNumber = IVH.CustomerNumber;
-                PFF.LoanTerms = Resp.Terms;
-                PFF.LoanFirstDate = CLRR.DateOfFirstDeduction;
-                PFF.Installment = Resp.MonthlyDeduction;
-                // Both the finance amount and the initial settlement amount are the rounded total
-                // repayable from the response.
-                PFF.PFAmount = Math.Round(Resp.AmountRepayable, 2);
-                PFF.PFAmountPaid = false;
-                PFF.PFDatePaid = DateTime.Now;
-                PFF.IDDocUploaded = false;
-                PFF.IDDocFileGUID = Guid.Empty;
-                PFF.ProofOfAddressUploaded = false;
-                PFF.ProofOfAddressFileGUID = Guid.Empty;
-                PFF.SignedQuoteUploaded = false;
-                PFF.QuoteFileGUID = Guid.Empty;
-                PFF.SignedContractUploaded = false;
-                PFF.ContractFileGUID = Guid.Empty;
-                PFF.SettlementRequested = false;
-                PFF.SettlementAmount = Math.Round(Resp.AmountRepayable, 2);
-                PFF.SettlementDate = DateTime.Now;
-                PFF.SettlementPaidByCust = false;
-                PFF.SettlementPaidToFin = false;
-                PFF.LoanPaidInFullConfirmed = false;
-                PFF.AllowItemRelease = false;
-                PFF.ItemsReleased = false;
-                PFF.ReleasedDate = DateTime.Now;
-                PFF.ContractCancelled = false;
-                PFF.ContractCancelDate = DateTime.Now;
-                PFF.ContractCancelReason = "";
-                PFF.ContractCancelPenalty = false;
-                PFF.ContractCancelPenaltyAmount = 0;
-                PFF.InvoiceUploaded = false;
-                PFF.LoanAppStatus = "PreApproval";
-                // The five income and expense figures are cast from decimal to double for storage.
-                PFF.MonthlyGrossIncome = (double)CLRR.PersonFinancials.MonthlyGrossIncome;
-                PFF.Expenses = (double)CLRR.PersonFinancials.Expenses;
-                PFF.CreditRepayments = (double)CLRR.PersonFinancials.CreditRepayments;
-                PFF.MaintenanceDependents = (double)CLRR.PersonFinancials.MaintenanceDependents;
-                PFF.DiscretionaryIncome = (double)CLRR.PersonFinancials.DiscretionaryIncome;
-                PFF.PayslipReceived = false;
-                PFF.BankStatementReceived = false;
+                    PFF.CustomerNumber = IVH.CustomerNumber;
+                    PFF.CustomerName = IVH.CustomerName;
+                    PFF.InvoiceNumber = IVH.InvoiceNumber;
+                    PFF.ApplicationDate = DateTime.Now;
+                    // Parsing the quote GUID happens before any insert, so a bad GUID throws here, is
+                    // caught, and leaves the table unchanged.
+                    PFF.QuoteGUID = new Guid(Resp.QuoteGuid);
+                    // Every new record starts unaccepted, unapproved, with no loan application, no
+                    // uploads and no settlement or cancellation, and the later update methods change
+                    // these columns.
+                    PFF.QuoteAccepted = false;
+                    PFF.QuoteApproved = false;
+                    PFF.QuoteRejectReason = "NA";
+                    PFF.QuoteStatus = "WaitingAcceptance";
+                    PFF.LoanApplicationID = 0;
+                    PFF.LoanAmount = Math.Round(Resp.LoanAmount, 2);
+                    // The paid flag is derived from the invoice deposit, so a zero deposit records
+                    // false with an amount of 0.
+                    PFF.DepositoPaid = IVH.Deposit > 0;
+                    PFF.DepositoAmount = (double)IVH.Deposit;
+                    PFF.DepositoReceiptNumber = IVH.CustomerNumber;
+                    PFF.LoanTerms = Resp.Terms;
+                    PFF.LoanFirstDate = CLRR.DateOfFirstDeduction;
+                    PFF.Installment = Resp.MonthlyDeduction;
+                    // Both the finance amount and the initial settlement amount are the rounded total
+                    // repayable from the response.
+                    PFF.PFAmount = Math.Round(Resp.AmountRepayable, 2);
+                    PFF.PFAmountPaid = false;
+                    PFF.PFDatePaid = DateTime.Now;
+                    PFF.IDDocUploaded = false;
+                    PFF.IDDocFileGUID = Guid.Empty;
+                    PFF.ProofOfAddressUploaded = false;
+                    PFF.ProofOfAddressFileGUID = Guid.Empty;
+                    PFF.SignedQuoteUploaded = false;
+                    PFF.QuoteFileGUID = Guid.Empty;
+                    PFF.SignedContractUploaded = false;
+                    PFF.ContractFileGUID = Guid.Empty;
+                    PFF.SettlementRequested = false;
+                    PFF.SettlementAmount = Math.Round(Resp.AmountRepayable, 2);
+                    PFF.SettlementDate = DateTime.Now;
+                    PFF.SettlementPaidByCust = false;
+                    PFF.SettlementPaidToFin = false;
+                    PFF.LoanPaidInFullConfirmed = false;
+                    PFF.AllowItemRelease = false;
+                    PFF.ItemsReleased = false;
+                    PFF.ReleasedDate = DateTime.Now;
+                    PFF.ContractCancelled = false;
+                    PFF.ContractCancelDate = DateTime.Now;
+                    PFF.ContractCancelReason = "";
+                    PFF.ContractCancelPenalty = false;
+                    PFF.ContractCancelPenaltyAmount = 0;
+                    PFF.InvoiceUploaded = false;
+                    PFF.LoanAppStatus = "PreApproval";
+                    // The five income and expense figures are cast from decimal to double for storage.
+                    PFF.MonthlyGrossIncome = (double)CLRR.PersonFinancials.MonthlyGrossIncome;
+                    PFF.Expenses = (double)CLRR.PersonFinancials.Expenses;
+                    PFF.CreditRepayments = (double)CLRR.PersonFinancials.CreditRepayments;
+                    PFF.MaintenanceDependents = (double)CLRR.PersonFinancials.MaintenanceDependents;
+                    PFF.DiscretionaryIncome = (double)CLRR.PersonFinancials.DiscretionaryIncome;
+                    PFF.PayslipReceived = false;
+                    PFF.BankStatementReceived = false;
 
-                MelvinixData.PFFinances.InsertOnSubmit(PFF);
-                // SubmitChanges sends the insert; until it runs, nothing reaches the database.
-                MelvinixData.SubmitChanges();
+                    MelvinixData.PFFinances.InsertOnSubmit(PFF);
+                    // SubmitChanges sends the insert; until it runs, nothing reaches the database.
+                    MelvinixData.SubmitChanges();
 
-                // Returns the highest ID in the whole table after the insert, which the caller
-                // treats as the new record's ID.
-                rValue = MelvinixData.PFFinances.Max(u => u.ID);
+                    // SubmitChanges has read this row's own identity back into PFF.ID.
+                    rValue = PFF.ID;
+                }
             }
             catch (Exception ex)
             {
@@ -624,22 +626,25 @@ namespace DordeVo
             return rValue;
         }
 
-        public static void UpdatePFFinanceRecord(Guid QuoteGuid, int LoanApplicationID)
+        public static bool UpdatePFFinanceRecord(Guid QuoteGuid, int LoanApplicationID)
         {
             try
             {
-                var MelvinixData = new MelvinixDataLib.MelvinixDataContext();
-                // ExecuteCommand turns {0} and {1} into SQL parameters; if no row has this
-                // QuoteGUID the command changes nothing and raises no error.
-                MelvinixData.ExecuteCommand("UPDATE PFFinance set LoanApplicationID = {0} WHERE QuoteGUID = {1}", LoanApplicationID, QuoteGuid);
+                using (var MelvinixData = new MelvinixDataLib.MelvinixDataContext())
+                {
+                    // ExecuteCommand turns {0} and {1} into SQL parameters; if no row has this
+                    // QuoteGUID the command changes nothing and raises no error.
+                    MelvinixData.ExecuteCommand("UPDATE PFFinance set LoanApplicationID = {0} WHERE QuoteGUID = {1}", LoanApplicationID, QuoteGuid);
+                }
+                return true;
             }
             catch (Exception ex)
             {
-
+                return false;
             }
         }
 
-        public static void InsertQuoteReportInfo(QuoteReport QR, int QuoteID, string LoanNumber)
+        public static bool InsertQuoteReportInfo(QuoteReport QR, int QuoteID, string LoanNumber)
         {
             try
             {
@@ -681,14 +686,15 @@ namespace DordeVo
                     MelvinixData.PFQuoteReportInfos.InsertOnSubmit(_PFQuoteReportInfo);
                     MelvinixData.SubmitChanges();
                 }
+                return true;
             }
             catch (Exception ex)
             {
-
+                return false;
             }
         }
 
-        public static void InsertQuoteReportInfo(MelvinixDataLib.PFFinance PF, int QuoteID, string LoanNumber, string CustomerNumber)
+        public static bool InsertQuoteReportInfo(MelvinixDataLib.PFFinance PF, int QuoteID, string LoanNumber, string CustomerNumber)
         {
             try
             {
@@ -696,7 +702,7 @@ namespace DordeVo
                 {
                     var Cust = new MelvinixDataLib.Customer();
                     // The customer is looked up by number; if none is found Cust is null, reading
-                    // its fields throws, the catch absorbs it and no row is inserted.
+                    // its fields throws, no row is inserted and false is returned.
                     Cust = MelvinixData.Customers.Where(x => x.CustomerNumber == CustomerNumber).FirstOrDefault();
 
                     MelvinixDataLib.PFQuoteReportInfo _PFQuoteReportInfo = new MelvinixDataLib.PFQuoteReportInfo();
@@ -715,9 +721,9 @@ namespace DordeVo
                     // the method without inserting.
                     _PFQuoteReportInfo.ContractDate = (DateTime)PF.ApplicationDate;
                     _PFQuoteReportInfo.DateOfFirstDeduction = (DateTime)PF.LoanFirstDate;
-                    // Adds the full term count, so 6 terms from the 15th give a final deduction on
-                    // the 15th six months later.
-                    _PFQuoteReportInfo.DateOfFinalDeduction = _PFQuoteReportInfo.DateOfFirstDeduction.AddMonths(_PFQuoteReportInfo.Terms);
+                    // As in the request overload, 6 terms from the 15th give a final deduction on
+                    // the 15th five months later.
+                    _PFQuoteReportInfo.DateOfFinalDeduction = _PFQuoteReportInfo.DateOfFirstDeduction.AddMonths(_PFQuoteReportInfo.Terms - 1);
                     _PFQuoteReportInfo.Title = "Mr";
                     _PFQuoteReportInfo.Gender = "M";
                     // Joins CustomerName then CustomertFirstName with a single space, and the
@@ -736,14 +742,15 @@ namespace DordeVo
                     MelvinixData.PFQuoteReportInfos.InsertOnSubmit(_PFQuoteReportInfo);
                     MelvinixData.SubmitChanges();
                 }
+                return true;
             }
             catch (Exception ex)
             {
-
+                return false;
             }
         }
 
-        public static void UpdateQuoteReportInfoSignatures(int QuoteID, Image CustSignature, Image RepSignature)
+        public static bool UpdateQuoteReportInfoSignatures(int QuoteID, Image CustSignature, Image RepSignature)
         {
             try
             {
@@ -774,14 +781,15 @@ namespace DordeVo
                     // SubmitChanges is enough to update it.
                     MelvinixData.SubmitChanges();
                 }
+                return true;
             }
             catch (Exception ex)
             {
-
+                return false;
             }
         }
 
-        public static void UpdateQuoteReportInfoBankInfo(int QuoteID, string Bank, string AccountHolderName, string AccountNumber, string Town)
+        public static bool UpdateQuoteReportInfoBankInfo(int QuoteID, string Bank, string AccountHolderName, string AccountNumber, string Town)
         {
             try
             {
@@ -797,10 +805,11 @@ namespace DordeVo
                     PFQuoteReportInfo.Town = Town;
                     MelvinixData.SubmitChanges();
                 }
+                return true;
             }
             catch (Exception ex)
             {
-
+                return false;
             }
         }
 

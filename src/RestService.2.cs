@@ -74,39 +74,42 @@ namespace DordeVo
             try
             {
 
-                HttpClient client = new HttpClient();
-                // Replies larger than 256,000 bytes make the read throw, which the outer catch
-                // turns into null, so large quote or application replies give no result.
-                client.MaxResponseContentBufferSize = 256000;
-                client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("*/*"));
-                client.DefaultRequestHeaders.Connection.Add("keep-alive");
-                // A new HttpClient is created on every call and never disposed, so each request
-                // opens its own connection; keep-alive only helps within this one client.
-                HttpResponseMessage response = await client.GetAsync(weburl);
-                // Only 200 counts as success; any other status, including other 2xx codes, falls
-                // through to the final null without reading the body.
-                if (response.StatusCode == System.Net.HttpStatusCode.OK)
+                using (HttpClient client = new HttpClient())
                 {
-
-
-                    // Blocking on .Result inside an async method holds the thread until the body
-                    // is read; the buffer limit above still applies.
-                    var jsonResult = response.Content.ReadAsStringAsync().Result;
-                    try
+                    // Replies larger than 256,000 bytes make the read throw, which the outer catch
+                    // turns into null, so large quote or application replies give no result.
+                    client.MaxResponseContentBufferSize = 256000;
+                    client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("*/*"));
+                    client.DefaultRequestHeaders.Connection.Add("keep-alive");
+                    // A new HttpClient is created on every call and disposed with its reply, so each
+                    // request opens its own connection; keep-alive only helps within this one client.
+                    using (HttpResponseMessage response = await client.GetAsync(weburl))
                     {
-                        // An empty or "null" body deserializes to null as well, so callers cannot
-                        // tell a bad reply from a failed call.
-                        T contentResp = JsonConvert.DeserializeObject<T>(jsonResult);
-                        return contentResp;
-                    }
-                    catch
-                    {
+                        // Only 200 counts as success; any other status, including other 2xx codes, falls
+                        // through to the final null without reading the body.
+                        if (response.StatusCode == System.Net.HttpStatusCode.OK)
+                        {
 
-                        return null;
-                    }
 
+                            // Blocking on .Result inside an async method holds the thread until the body
+                            // is read; the buffer limit above still applies.
+                            var jsonResult = response.Content.ReadAsStringAsync().Result;
+                            try
+                            {
+                                // An empty or "null" body deserializes to null as well, so callers cannot
+                                // tell a bad reply from a failed call.
+                                T contentResp = JsonConvert.DeserializeObject<T>(jsonResult);
+                                return contentResp;
+                            }
+                            catch
+                            {
+
+                                return null;
+                            }
+
+                        }
+                    }
                 }
-
             }
             catch (Exception)
             {

@@ -69,31 +69,33 @@ namespace DordeVo
 				// the outer catch returns null.
 				long x = 256000;
 
-				var _client = new HttpClient()
+				using (var _client = new HttpClient()
 				{
 					MaxResponseContentBufferSize = x,
-				};
-
-				_client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("*/*"));
-				_client.DefaultRequestHeaders.Connection.Add("keep-alive");
-
-
-				HttpResponseMessage response = await _client.GetAsync(weburl);
-
-				// Any other status, including other 2xx codes, falls through to the final return
-				// null.
-				if (response.StatusCode == HttpStatusCode.OK)
+				})
 				{
-					string responseString = response.Content.ReadAsStringAsync().Result;
+					_client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("*/*"));
+					_client.DefaultRequestHeaders.Connection.Add("keep-alive");
 
-					try
+
+					using (HttpResponseMessage response = await _client.GetAsync(weburl))
 					{
-						return JsonConvert.DeserializeObject<T>(responseString);
-					}
-					catch
-					{
-						// Malformed JSON gives null here, the same result as a failed request.
-						return null;
+						// Any other status, including other 2xx codes, falls through to the final return
+						// null.
+						if (response.StatusCode == HttpStatusCode.OK)
+						{
+							string responseString = response.Content.ReadAsStringAsync().Result;
+
+							try
+							{
+								return JsonConvert.DeserializeObject<T>(responseString);
+							}
+							catch
+							{
+								// Malformed JSON gives null here, the same result as a failed request.
+								return null;
+							}
+						}
 					}
 				}
 			}

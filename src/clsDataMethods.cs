@@ -12,10 +12,10 @@ namespace DordeVo
     public static class clsDataMethods
     {
         /// <summary>
-        /// Any failure, including a missing row or a lost connection, is swallowed, so callers
-        /// cannot tell whether the quote was marked accepted.
+        /// False when the update fails, such as on a lost connection; a missing row changes
+        /// nothing and is not reported.
         /// </summary>
-        public static void UpdateQuoteAccepted(int QuoteID)
+        public static bool UpdateQuoteAccepted(int QuoteID)
         {
             try
             {
@@ -23,9 +23,11 @@ namespace DordeVo
                 {
                     dc.ExecuteCommand("UPDATE PFFinance Set QuoteAccepted = 1, QuoteStatus = 'ACCEPTED', QuoteApproved = 1 Where ID = {0}", QuoteID);
                 }
+                return true;
             }
             catch (Exception ex)
             {
+                return false;
             }
         }
 

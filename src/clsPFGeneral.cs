@@ -107,6 +107,7 @@ namespace DordeVo
                 Res.CustomerSignature = CusSig;
                 Res.CustCaptured = false;
             }
+            frmSign.Dispose();
 
             // Capture Rep Signature
             frmSignatureCapture frmSign2 = new frmSignatureCapture();
@@ -122,6 +123,7 @@ namespace DordeVo
                 Res.RepSignature = RepSig;
                 Res.RepCaptured = false;
             }
+            frmSign2.Dispose();
 
             return Res;
         }

@@ -245,10 +245,10 @@ namespace DordeVo
 
         /// <summary>
         /// Adds a processing-fee line priced at the configured percentage of the current inclusive
-        /// total, then recalculates the totals, the invoice journal and the payment due. Errors are
-        /// swallowed.
+        /// total, then recalculates the totals, the invoice journal and the payment due, in one
+        /// transaction. False when any of it fails.
         /// </summary>
-        public static void InsertPFProcessingFeeInInvoice(string InvoiceNumber)
+        public static bool InsertPFProcessingFeeInInvoice(string InvoiceNumber)
         {
             using (MelvinixDataContext dc = new MelvinixDataContext())
             {
@@ -288,6 +288,8 @@ namespace DordeVo
                     }
 
                     // Add processing fee to invoice
+                    dc.Connection.Open();
+                    dc.Transaction = dc.Connection.BeginTransaction();
                     InvoiceHeader IVH = dc.InvoiceHeaders.Where(x => x.InvoiceNumber == InvoiceNumber).FirstOrDefault();
                     var InvoiceLine = new InvoiceLine();
                     InvoiceLine.InvoiceNumber = InvoiceNumber;
@@ -345,7 +347,7 @@ namespace DordeVo
                     //Update Journal
                     MelvinixDataLib.Journal entityDC = new MelvinixDataLib.Journal();
                     // Both the journal and payment lookups must find a row; otherwise the null
-                    // throws and these updates are lost, while the fee line and totals stay saved.
+                    // throws and the transaction, fee line and totals included, is not committed.
                     entityDC = dc.Journals.Where(x => x.Client == IVH.CustomerNumber && x.Reference == InvoiceNumber && x.JournalDesc == "Invoice" && x.RefInv == InvoiceNumber).FirstOrDefault();
                     entityDC.Amount = (double)IVH.Inclusive.Value;
 
@@ -354,9 +356,16 @@ namespace DordeVo
                     entityPaym = dc.Payments.Where(x => x.InvoiceNumber == InvoiceNumber && x.CustomerNumber == IVH.CustomerNumber).FirstOrDefault();
                     entityPaym.AmountDue = (double)IVH.Inclusive.Value;
                     dc.SubmitChanges();
+                    dc.Transaction.Commit();
+                    return true;
                 }
                 catch (Exception je)
                 {
+                    return false;
+                }
+                finally
+                {
+                    dc.Connection.Close();
                 }
             }
         }

@@ -213,9 +213,9 @@ namespace DordeVo
             // PDFs are written to a Temp folder beside the executable. Each file name is fixed per
             // customer, so a new export replaces the previous file of the same name.
             directoryName += "\\Temp\\";
+            rptAllTermsCalc rptAllTermsCalc = new rptAllTermsCalc();
             try
             {
-                rptAllTermsCalc rptAllTermsCalc = new rptAllTermsCalc();
                 rptAllTermsCalc.bsAllTerms.DataSource = ATQ;
                 // Without a customer the quote goes to the e-mail address typed on this screen.
                 // With a customer the mail form is keyed by the customer number instead, and no
@@ -252,8 +252,10 @@ namespace DordeVo
                     frmSendMailC2.Show();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                rptAllTermsCalc.Dispose();
+                MessageBox.Show(ex.GetBaseException().Message, "Mail not sent", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
 

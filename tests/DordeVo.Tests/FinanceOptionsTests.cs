@@ -70,6 +70,19 @@ namespace DordeVo.Tests
             return (mail, (Support.Find<TextEdit>(mail, "txtTo").Text, Support.Find<TextEdit>(mail, "txtSubject").Text, Support.Find<Label>(mail, "lblAttachment").Text));
         }
 
+        /// <summary>Clicks the button and tells whether a "Mail not sent" message came up, closing it.</summary>
+        private static bool ClickTellsMailNotSent(Form form, string button)
+        {
+            bool told = false;
+            Support.WhenShown(f => f.Text == "Mail not sent", box =>
+            {
+                told = true;
+                box.Close();
+            });
+            Click(form, button);
+            return told;
+        }
+
         [Fact]
         public void Opening_shows_the_request_with_zero_figures_and_hides_mail_and_print()
         {
@@ -189,15 +202,7 @@ namespace DordeVo.Tests
                     frmSendMailC mail = EMailQuote("NA").Item1;
                     TextEdit to = Support.Find<TextEdit>(mail, "txtTo");
                     to.Text = "";
-                    bool told = false;
-                    Support.WhenShown(f => f.Text == "Mail not sent", box =>
-                    {
-                        told = true;
-                        box.Close();
-                    });
-                    Click(mail, "btnSend");
-
-                    Assert.True(told);
+                    Assert.True(ClickTellsMailNotSent(mail, "btnSend"));
                     Assert.False(mail.IsDisposed);
                     Assert.Empty(Directory.GetFiles(folder));
                     to.Text = "anna@example.com";
@@ -209,7 +214,7 @@ namespace DordeVo.Tests
         }
 
         [Fact]
-        public void EMail_for_a_customer_goes_to_the_customers_address_with_the_customer_subject()
+        public void EMail_for_a_customer_goes_to_the_customers_address_with_the_customer_subject_or_says_why_not()
         {
             Support.NewDatabase();
             Support.Insert(new Customer { CustomerNumber = "1042", CustomerName = "Botha", EmailAddress = "accounts@botha.example.com" });
@@ -218,6 +223,24 @@ namespace DordeVo.Tests
                 Assert.Equal(("accounts@botha.example.com", "C1042/PFQUOTE/", "QuaraRio Quotation1042.pdf"), EMailQuote(" 1042 ").Item2);
             });
             Assert.True(File.Exists(Temp("QuaraRio Quotation1042.pdf")));
+
+            // A folder in the PDF's place stops the export.
+            File.Delete(Temp("QuaraRio Quotation1042.pdf"));
+            Directory.CreateDirectory(Temp("QuaraRio Quotation1042.pdf"));
+            try
+            {
+                Support.OnUiThread(() =>
+                {
+                    frmAllTerms form = Open("1042");
+                    Click(form, "btnCalcAllTerms");
+                    Assert.True(ClickTellsMailNotSent(form, "btnMail"));
+                    Assert.Empty(Application.OpenForms.OfType<frmSendMailC>());
+                });
+            }
+            finally
+            {
+                Directory.Delete(Temp("QuaraRio Quotation1042.pdf"));
+            }
         }
 
         [Fact]

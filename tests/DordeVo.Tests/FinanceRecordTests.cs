@@ -25,12 +25,15 @@ namespace DordeVo.Tests
         {
             RestClasses.CalucateLoanRepaymentRequest request = Support.Request(5000, 6);
             RestClasses.CalucateLoanRepaymentResponse quote = RestClasses.CalculateLoanFinancials(5000, 6, 35);
+            // Another request's record, inserted while this one is.
+            using (MelvinixDataContext dc = new MelvinixDataContext())
+                dc.ExecuteCommand("CREATE TRIGGER Concurrent AFTER INSERT ON PFFinance WHEN NEW.CustomerNumber = 'C001' BEGIN INSERT INTO PFFinance (CustomerNumber) VALUES ('C002'); END");
 
             int id = RestClasses.InsertPFFinanceRecord(request, quote, Invoice(1000));
             RestClasses.UpdatePFFinanceRecord(new Guid(quote.QuoteGuid), 4711);
             using (MelvinixDataContext dc = new MelvinixDataContext())
             {
-                PFFinance saved = dc.PFFinances.Single();
+                PFFinance saved = dc.PFFinances.Single(f => f.CustomerNumber == "C001");
                 Assert.Equal(saved.ID, id);
                 Assert.Equal(("C001", "Botha", "INV100"), (saved.CustomerNumber, saved.CustomerName, saved.InvoiceNumber));
                 Assert.Equal(new Guid(quote.QuoteGuid), saved.QuoteGUID);
@@ -42,12 +45,14 @@ namespace DordeVo.Tests
                 Assert.Equal(4711, saved.LoanApplicationID);
             }
 
-            clsDataMethods.UpdateQuoteAccepted(id);
+            Assert.True(clsDataMethods.UpdateQuoteAccepted(id));
             using (MelvinixDataContext dc = new MelvinixDataContext())
             {
-                PFFinance accepted = dc.PFFinances.Single();
+                PFFinance accepted = dc.PFFinances.Single(f => f.ID == id);
                 Assert.Equal(("ACCEPTED", true, true), (accepted.QuoteStatus, accepted.QuoteAccepted, accepted.QuoteApproved));
+                dc.ExecuteCommand("DROP TABLE PFFinance");
             }
+            Assert.False(clsDataMethods.UpdateQuoteAccepted(id));
         }
 
         [Fact]
@@ -94,7 +99,7 @@ namespace DordeVo.Tests
 
             Assert.Equal(("Botha Anna", "12 Long Street\r\nGardens\r\nCape Town\r\n8001", "Nedbank", "123456789"), (read.FullName, read.Address, read.Bank, read.AccountNumber));
             Assert.Equal((5000.0, 1086.82, 6310.92, 6), (read.LoanAmount, read.MonthlyInstalment, read.AmountRepayable, read.Terms));
-            Assert.Equal(new DateTime(2027, 7, 15), read.DateOfFinalDeduction);
+            Assert.Equal(new DateTime(2027, 6, 15), read.DateOfFinalDeduction);
             Assert.Null(RestClasses.GetQuoteReportData(10).FullName);
         }
 

@@ -62,7 +62,7 @@ namespace DordeVo.Tests
 
             Assert.Equal(("Ms", "F", "Anna", "9002020123081", "0831112222", "anna.botha@example.com"), (report.Title, report.Gender, report.FullName, report.IdNumber, report.Cellphone, report.Email));
             Assert.Equal("12 Long Street\r\nGardens\r\nCape Town\r\n8001", report.Address);
-            Assert.Equal((5000.0, quote.TotalInterest, quote.MonthlyDeduction, 35.0, 565m, 60.0, quote.AmountRepayable, 6), (report.LoanAmount, report.MonthlyInterestRate, report.MonthlyInstalment, report.LifeInsurance, report.InitiationFee, report.ServiceFee, report.AmountRepayable, report.Terms));
+            Assert.Equal((5000.0, 1.95, quote.MonthlyDeduction, 35.0, 565m, 60.0, quote.AmountRepayable, 6), (report.LoanAmount, report.MonthlyInterestRate, report.MonthlyInstalment, report.LifeInsurance, report.InitiationFee, report.ServiceFee, report.AmountRepayable, report.Terms));
             Assert.Equal((new DateTime(2026, 12, 1), new DateTime(2027, 1, 15), new DateTime(2027, 6, 15, 9, 30, 0)), (report.ContractDate, report.DateOfFirstDeduction, report.DateOfFinalDeduction));
         }
 

@@ -112,7 +112,7 @@ namespace DordeVo.Tests
         }
 
         [Fact]
-        public void A_processing_fee_is_added_to_the_invoice_with_its_totals_journal_and_payment_due()
+        public void A_processing_fee_is_added_to_the_invoice_with_its_totals_journal_and_payment_due_or_not_at_all()
         {
             Support.Insert(new PFConfig { PFStorage = 2 });
             Support.Insert(new InvoiceHeader { InvoiceNumber = "INV100", CustomerNumber = "C001", Warehouse = "GENERAL", Inclusive = 1000m });
@@ -120,7 +120,7 @@ namespace DordeVo.Tests
             Support.Insert(new Journal { Client = "C001", Reference = "INV100", JournalDesc = "Invoice", RefInv = "INV100", Amount = 1000 });
             Support.Insert(new Payment { InvoiceNumber = "INV100", CustomerNumber = "C001", AmountDue = 1000 });
 
-            InsertPFProcessingFeeInInvoice("INV100");
+            Assert.True(InsertPFProcessingFeeInInvoice("INV100"));
 
             using (MelvinixDataContext dc = new MelvinixDataContext())
             {
@@ -135,13 +135,22 @@ namespace DordeVo.Tests
                 Assert.Equal(1020.0, dc.Payments.Single().AmountDue);
             }
 
-            InsertPFProcessingFeeInInvoice("INV100");
+            Assert.True(InsertPFProcessingFeeInInvoice("INV100"));
 
             using (MelvinixDataContext dc = new MelvinixDataContext())
             {
                 Assert.Equal((1, 1), (dc.Inventories.Count(), dc.InventoryWarehouses.Count()));
                 Assert.Equal(new[] { 20.0, 20.4 }, dc.InvoiceLines.Where(l => l.PartNumber == "PFProcFee").Select(l => l.UnitPrice));
                 Assert.Equal(1040.4, dc.Payments.Single().AmountDue);
+                dc.ExecuteCommand("DELETE FROM Payment");
+            }
+
+            Assert.False(InsertPFProcessingFeeInInvoice("INV100"));
+
+            using (MelvinixDataContext dc = new MelvinixDataContext())
+            {
+                Assert.Equal(2, dc.InvoiceLines.Count(l => l.PartNumber == "PFProcFee"));
+                Assert.Equal((1040.4m, 1040.4), (dc.InvoiceHeaders.Single().Inclusive.Value, dc.Journals.Single().Amount));
             }
         }
     }
