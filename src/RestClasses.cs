@@ -540,7 +540,7 @@ namespace DordeVo
 
         public static int InsertPFFinanceRecord(CalucateLoanRepaymentRequest CLRR, CalucateLoanRepaymentResponse Resp, MelvinixDataLib.InvoiceHeader IVH)
         {
-            // Stays 0 unless the insert and the ID lookup both succeed, so 0 means nothing usable
+            // Stays 0 unless the insert succeeds and hands back the row's ID, so 0 means nothing
             // was saved.
             int rValue = 0;
             try
