@@ -67,11 +67,9 @@ namespace DordeVo
 			{
 				// Caps the buffered reply at 256000 bytes; a larger body makes GetAsync throw, and
 				// the outer catch returns null.
-				long x = 256000;
-
 				using (var _client = new HttpClient()
 				{
-					MaxResponseContentBufferSize = x,
+					MaxResponseContentBufferSize = 256000,
 				})
 				{
 					_client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("*/*"));
