@@ -568,7 +568,7 @@ namespace DordeVo
                     // The paid flag is derived from the invoice deposit, so a zero deposit records
                     // false with an amount of 0.
                     PFF.DepositoPaid = IVH.Deposit > 0;
-                    PFF.DepositoAmount = (double)IVH.Deposit;
+                    PFF.DepositoAmount = IVH.Deposit;
                     PFF.DepositoReceiptNumber = IVH.CustomerNumber;
                     PFF.LoanTerms = Resp.Terms;
                     PFF.LoanFirstDate = CLRR.DateOfFirstDeduction;

@@ -191,7 +191,7 @@ namespace DordeVo
                         System.DateTime.Now,
                         "PFInvoice Cancelled",
                         InvoiceNumber,
-                        Convert.ToDouble(Math.Round(InvTotal, 2)) * -1,
+                        Math.Round(InvTotal, 2) * -1,
                         InvoiceNumber + "/" + LoanAppID.ToString(),
                         "PFFinance",
                         0,
@@ -211,7 +211,7 @@ namespace DordeVo
                     System.DateTime.Now,
                     ProcPercentages[0].ToString() + "% Processing Fee Cancelled",
                     InvoiceNumber,
-                    Convert.ToDouble(Math.Round((double)IVH.Inclusive.Value * (ProcPercentages[0] / 100), 2)),
+                    Math.Round((double)IVH.Inclusive.Value * (ProcPercentages[0] / 100), 2),
                     InvoiceNumber + "/" + LoanAppID.ToString(),
                     "PFFinance",
                     0,
@@ -226,7 +226,7 @@ namespace DordeVo
                         System.DateTime.Now,
                         "PFPayment Cancelled",
                         LoanAppID.ToString(),
-                        Convert.ToDouble(Math.Round(InvTotal, 2)),
+                        Math.Round(InvTotal, 2),
                         InvoiceNumber,
                         "PFFinance",
                         0,
@@ -299,8 +299,8 @@ namespace DordeVo
                     InvoiceLine.TAX = 15;
                     // Example: inclusive 1000.00 at 2% gives a fee of 20.00; the line is taken as
                     // tax-inclusive at 15%.
-                    InvoiceLine.UnitPrice = Convert.ToDouble(Math.Round((double)IVH.Inclusive.Value * (ProcPercentages[0] / 100), 2));
-                    InvoiceLine.Total = Convert.ToDouble(Math.Round((double)IVH.Inclusive.Value * (ProcPercentages[0] / 100), 2));
+                    InvoiceLine.UnitPrice = Math.Round((double)IVH.Inclusive.Value * (ProcPercentages[0] / 100), 2);
+                    InvoiceLine.Total = Math.Round((double)IVH.Inclusive.Value * (ProcPercentages[0] / 100), 2);
                     InvoiceLine.Discount = 0;
                     InvoiceLine.Discounted_Total = InvoiceLine.Total;
                     InvoiceLine.CostPrice = 1;
@@ -316,7 +316,7 @@ namespace DordeVo
                     InvoiceLine.InvQty = 1;
                     InvoiceLine.ConsQty = 0;
                     InvoiceLine.Units = 1;
-                    InvoiceLine.PriceByUnit = Convert.ToDouble(Math.Round((double)IVH.Inclusive.Value * (ProcPercentages[0] / 100), 2));
+                    InvoiceLine.PriceByUnit = Math.Round((double)IVH.Inclusive.Value * (ProcPercentages[0] / 100), 2);
                     InvoiceLine.UnitQty = 1;
                     InvoiceLine.IsAlias = false;
                     InvoiceLine.Colour = "NA";
@@ -336,7 +336,7 @@ namespace DordeVo
                     double Exc = 0;
                     foreach (var item in ListInv)
                     {
-                        Exc += item.TAX > 0 ? (double)item.Discounted_Total.Value / ((item.TAX / 100) + 1) : (double)item.Discounted_Total.Value;
+                        Exc += item.TAX > 0 ? item.Discounted_Total.Value / ((item.TAX / 100) + 1) : item.Discounted_Total.Value;
                     }
                     double VAT = IncTotal - Math.Round(Exc, 2);
                     IVH.Inclusive = (decimal)IncTotal;
