@@ -480,10 +480,9 @@ namespace DordeVo
             QuoteReport QR = new QuoteReport();
             using (var MelvinixData = new MelvinixDataLib.MelvinixDataContext())
             {
-                var PFQuoteReportInfo = new MelvinixDataLib.PFQuoteReportInfo();
                 // Takes the first row with this QuoteID; if several exist, which one comes first
                 // is not fixed by any ordering here.
-                PFQuoteReportInfo = MelvinixData.PFQuoteReportInfos.Where(x => x.QuoteID == QuoteID).FirstOrDefault();
+                var PFQuoteReportInfo = MelvinixData.PFQuoteReportInfos.Where(x => x.QuoteID == QuoteID).FirstOrDefault();
                 if (PFQuoteReportInfo != null)
                 {
                     // Blank 16 by 16 bitmaps stand in the report when a signature column is null,
@@ -700,10 +699,9 @@ namespace DordeVo
             {
                 using (MelvinixDataLib.MelvinixDataContext MelvinixData = new MelvinixDataLib.MelvinixDataContext())
                 {
-                    var Cust = new MelvinixDataLib.Customer();
                     // The customer is looked up by number; if none is found Cust is null, reading
                     // its fields throws, no row is inserted and false is returned.
-                    Cust = MelvinixData.Customers.Where(x => x.CustomerNumber == CustomerNumber).FirstOrDefault();
+                    var Cust = MelvinixData.Customers.Where(x => x.CustomerNumber == CustomerNumber).FirstOrDefault();
 
                     MelvinixDataLib.PFQuoteReportInfo _PFQuoteReportInfo = new MelvinixDataLib.PFQuoteReportInfo();
                     _PFQuoteReportInfo.QuoteID = QuoteID;
@@ -770,10 +768,9 @@ namespace DordeVo
                         Rep = stream.ToArray();
                     }
 
-                    MelvinixDataLib.PFQuoteReportInfo PFQuoteReportInfo = new MelvinixDataLib.PFQuoteReportInfo();
                     // If no row has this QuoteID the result is null, the next line throws, and the
                     // exception is caught with nothing changed.
-                    PFQuoteReportInfo = MelvinixData.PFQuoteReportInfos.Where(x => x.QuoteID == QuoteID).FirstOrDefault();
+                    MelvinixDataLib.PFQuoteReportInfo PFQuoteReportInfo = MelvinixData.PFQuoteReportInfos.Where(x => x.QuoteID == QuoteID).FirstOrDefault();
                     PFQuoteReportInfo.ClientSignature = Customer;
                     PFQuoteReportInfo.RepSignature = Rep;
 
@@ -795,10 +792,9 @@ namespace DordeVo
             {
                 using (MelvinixDataLib.MelvinixDataContext MelvinixData = new MelvinixDataLib.MelvinixDataContext())
                 {
-                    MelvinixDataLib.PFQuoteReportInfo PFQuoteReportInfo = new MelvinixDataLib.PFQuoteReportInfo();
                     // Only the first row with this QuoteID is updated; a missing row ends in a
                     // caught exception and no change.
-                    PFQuoteReportInfo = MelvinixData.PFQuoteReportInfos.Where(x => x.QuoteID == QuoteID).FirstOrDefault();
+                    MelvinixDataLib.PFQuoteReportInfo PFQuoteReportInfo = MelvinixData.PFQuoteReportInfos.Where(x => x.QuoteID == QuoteID).FirstOrDefault();
                     PFQuoteReportInfo.AccountHolderName = AccountHolderName;
                     PFQuoteReportInfo.AccountNumber = AccountNumber;
                     PFQuoteReportInfo.Bank = Bank;

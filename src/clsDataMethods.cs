@@ -105,10 +105,8 @@ namespace DordeVo
         /// </summary>
         public static string CreateLoanNumber(int LoanApplicationID)
         {
-            string LoanNumber = "";
-            int ID = LoanApplicationID.ToString().Length;
             string Prefix = "PFN-";
-            LoanNumber = Prefix + LoanApplicationID.ToString();
+            string LoanNumber = Prefix + LoanApplicationID.ToString();
 
             return LoanNumber;
         }

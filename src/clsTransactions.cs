@@ -14,7 +14,7 @@ namespace DordeVo
     /// </summary>
     public static class clsTransactions
     {
-        public   enum TransactionClientFilter
+        public enum TransactionClientFilter
         {
             CustomerName,
             CustomerNumber,
@@ -127,7 +127,7 @@ namespace DordeVo
         public static bool ReleaseAsset(string CustNumber, int LoanAppID)
         {
             bool Result = false;
-            PFFinance entity = new PFFinance();
+            PFFinance entity;
             using (MelvinixDataContext dc = new MelvinixDataContext())
             {
                 try
@@ -155,8 +155,8 @@ namespace DordeVo
         public static bool CancelFinance(string CustNumber, int LoanAppID, string InvoiceNumber, string CancelReason)
         {
             bool Result = false;
-            PFFinance entity = new PFFinance();
-            InvoiceHeader IVH = new InvoiceHeader();
+            PFFinance entity;
+            InvoiceHeader IVH;
             using (MelvinixDataContext dc = new MelvinixDataContext())
             {
                 try
@@ -177,8 +177,7 @@ namespace DordeVo
                     Result = true;
 
                     // Reverse posting
-                    PFConfig HbData = new PFConfig();
-                    HbData = dc.PFConfigs.FirstOrDefault();
+                    PFConfig HbData = dc.PFConfigs.FirstOrDefault();
                     // These helpers open their own contexts and read the same first config row as
                     // HbData.
                     double[] ProcPercentages = clsPFGeneral.GetProcessingPercentages();
@@ -294,7 +293,7 @@ namespace DordeVo
                     var InvoiceLine = new InvoiceLine();
                     InvoiceLine.InvoiceNumber = InvoiceNumber;
                     InvoiceLine.PartNumber = "PFProcFee";
-                    InvoiceLine.Description = "Processing Fee"; ;
+                    InvoiceLine.Description = "Processing Fee";
                     InvoiceLine.Quantity = 1;
                     InvoiceLine.TAX = 15;
                     // Example: inclusive 1000.00 at 2% gives a fee of 20.00; the line is taken as
@@ -327,8 +326,7 @@ namespace DordeVo
                     dc.SubmitChanges();
 
                     // Update Invoice
-                    List<InvoiceLine> ListInv = new List<InvoiceLine>();
-                    ListInv = dc.InvoiceLines.Where(x => x.InvoiceNumber == InvoiceNumber).ToList();
+                    List<InvoiceLine> ListInv = dc.InvoiceLines.Where(x => x.InvoiceNumber == InvoiceNumber).ToList();
                     // Totals are rebuilt from every line, including the new fee line. Exclusive is
                     // worked out line by line, and VAT is the rounded difference: 1020.00
                     // inclusive at 15% gives 886.96 exclusive and 133.04 VAT.
@@ -345,15 +343,13 @@ namespace DordeVo
                     dc.SubmitChanges();
 
                     //Update Journal
-                    MelvinixDataLib.Journal entityDC = new MelvinixDataLib.Journal();
                     // Both the journal and payment lookups must find a row; otherwise the null
                     // throws and the transaction, fee line and totals included, is not committed.
-                    entityDC = dc.Journals.Where(x => x.Client == IVH.CustomerNumber && x.Reference == InvoiceNumber && x.JournalDesc == "Invoice" && x.RefInv == InvoiceNumber).FirstOrDefault();
+                    MelvinixDataLib.Journal entityDC = dc.Journals.Where(x => x.Client == IVH.CustomerNumber && x.Reference == InvoiceNumber && x.JournalDesc == "Invoice" && x.RefInv == InvoiceNumber).FirstOrDefault();
                     entityDC.Amount = (double)IVH.Inclusive.Value;
 
                     //Update Payment
-                    MelvinixDataLib.Payment entityPaym = new MelvinixDataLib.Payment();
-                    entityPaym = dc.Payments.Where(x => x.InvoiceNumber == InvoiceNumber && x.CustomerNumber == IVH.CustomerNumber).FirstOrDefault();
+                    MelvinixDataLib.Payment entityPaym = dc.Payments.Where(x => x.InvoiceNumber == InvoiceNumber && x.CustomerNumber == IVH.CustomerNumber).FirstOrDefault();
                     entityPaym.AmountDue = (double)IVH.Inclusive.Value;
                     dc.SubmitChanges();
                     dc.Transaction.Commit();

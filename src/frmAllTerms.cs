@@ -172,11 +172,10 @@ namespace DordeVo
 
         private void btnCalcAllTerms_Click(object sender, EventArgs e)
         {
-            RestClasses.CalucateLoanRepaymentResponse calucateLoanRepaymentResponse = new RestClasses.CalucateLoanRepaymentResponse();
             // Each term needs its own call, and only the loan amount, term and insurance are
             // passed in. The processing fee and interest rate set on load are display values and
             // do not feed these calls.
-            calucateLoanRepaymentResponse = RestClasses.CalculateLoanFinancials(this.ATQ.LoanAmount, 3, this.ATQ.Insurance);
+            RestClasses.CalucateLoanRepaymentResponse calucateLoanRepaymentResponse = RestClasses.CalculateLoanFinancials(this.ATQ.LoanAmount, 3, this.ATQ.Insurance);
             this.ATQ.Interest3 = calucateLoanRepaymentResponse.TotalInterest;
             this.ATQ.TotalFees3 = calucateLoanRepaymentResponse.ServiceFee + calucateLoanRepaymentResponse.Fees;
             // Total cost is interest plus service fee plus other fees. For example, 300 interest,
@@ -184,14 +183,12 @@ namespace DordeVo
             this.ATQ.TotalCost3 = this.ATQ.Interest3 + this.ATQ.TotalFees3;
             this.ATQ.AmountRepayable3 = calucateLoanRepaymentResponse.AmountRepayable;
             this.ATQ.MonthlyInstalment3 = calucateLoanRepaymentResponse.MonthlyDeduction;
-            calucateLoanRepaymentResponse = new RestClasses.CalucateLoanRepaymentResponse();
             calucateLoanRepaymentResponse = RestClasses.CalculateLoanFinancials(this.ATQ.LoanAmount, 6, this.ATQ.Insurance);
             this.ATQ.Interest6 = calucateLoanRepaymentResponse.TotalInterest;
             this.ATQ.TotalFees6 = calucateLoanRepaymentResponse.ServiceFee + calucateLoanRepaymentResponse.Fees;
             this.ATQ.TotalCost6 = this.ATQ.Interest6 + this.ATQ.TotalFees6;
             this.ATQ.AmountRepayable6 = calucateLoanRepaymentResponse.AmountRepayable;
             this.ATQ.MonthlyInstalment6 = calucateLoanRepaymentResponse.MonthlyDeduction;
-            calucateLoanRepaymentResponse = new RestClasses.CalucateLoanRepaymentResponse();
             calucateLoanRepaymentResponse = RestClasses.CalculateLoanFinancials(this.ATQ.LoanAmount, 12, this.ATQ.Insurance);
             this.ATQ.Interest12 = calucateLoanRepaymentResponse.TotalInterest;
             this.ATQ.TotalFees12 = calucateLoanRepaymentResponse.ServiceFee + calucateLoanRepaymentResponse.Fees;
