@@ -815,19 +815,19 @@ namespace DordeVo
         /// </summary>
         public static double CalculateFees(double Capital, double InitiationFee, double MaxFee)
         {
-            double calcie = 0;
+            double Fee = 0;
             // For Capital 5000, InitiationFee 0.12 and MaxFee 500 the product is 600, which
             // exceeds 500, so 500 is returned; a product equal to MaxFee takes the else branch
             // with the same value.
             if (InitiationFee * Capital > MaxFee)
             {
-                calcie = MaxFee;
+                Fee = MaxFee;
             }
             else
             {
-                calcie = InitiationFee * Capital;
+                Fee = InitiationFee * Capital;
             }
-            return calcie;
+            return Fee;
         }
 
         /// <summary>

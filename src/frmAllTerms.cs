@@ -175,26 +175,26 @@ namespace DordeVo
             // Each term needs its own call, and only the loan amount, term and insurance are
             // passed in. The processing fee and interest rate set on load are display values and
             // do not feed these calls.
-            RestClasses.CalucateLoanRepaymentResponse calucateLoanRepaymentResponse = RestClasses.CalculateLoanFinancials(this.ATQ.LoanAmount, 3, this.ATQ.Insurance);
-            this.ATQ.Interest3 = calucateLoanRepaymentResponse.TotalInterest;
-            this.ATQ.TotalFees3 = calucateLoanRepaymentResponse.ServiceFee + calucateLoanRepaymentResponse.Fees;
+            RestClasses.CalucateLoanRepaymentResponse response = RestClasses.CalculateLoanFinancials(this.ATQ.LoanAmount, 3, this.ATQ.Insurance);
+            this.ATQ.Interest3 = response.TotalInterest;
+            this.ATQ.TotalFees3 = response.ServiceFee + response.Fees;
             // Total cost is interest plus service fee plus other fees. For example, 300 interest,
             // 150 service fee and 50 fees give 500. It is not derived from AmountRepayable.
             this.ATQ.TotalCost3 = this.ATQ.Interest3 + this.ATQ.TotalFees3;
-            this.ATQ.AmountRepayable3 = calucateLoanRepaymentResponse.AmountRepayable;
-            this.ATQ.MonthlyInstalment3 = calucateLoanRepaymentResponse.MonthlyDeduction;
-            calucateLoanRepaymentResponse = RestClasses.CalculateLoanFinancials(this.ATQ.LoanAmount, 6, this.ATQ.Insurance);
-            this.ATQ.Interest6 = calucateLoanRepaymentResponse.TotalInterest;
-            this.ATQ.TotalFees6 = calucateLoanRepaymentResponse.ServiceFee + calucateLoanRepaymentResponse.Fees;
+            this.ATQ.AmountRepayable3 = response.AmountRepayable;
+            this.ATQ.MonthlyInstalment3 = response.MonthlyDeduction;
+            response = RestClasses.CalculateLoanFinancials(this.ATQ.LoanAmount, 6, this.ATQ.Insurance);
+            this.ATQ.Interest6 = response.TotalInterest;
+            this.ATQ.TotalFees6 = response.ServiceFee + response.Fees;
             this.ATQ.TotalCost6 = this.ATQ.Interest6 + this.ATQ.TotalFees6;
-            this.ATQ.AmountRepayable6 = calucateLoanRepaymentResponse.AmountRepayable;
-            this.ATQ.MonthlyInstalment6 = calucateLoanRepaymentResponse.MonthlyDeduction;
-            calucateLoanRepaymentResponse = RestClasses.CalculateLoanFinancials(this.ATQ.LoanAmount, 12, this.ATQ.Insurance);
-            this.ATQ.Interest12 = calucateLoanRepaymentResponse.TotalInterest;
-            this.ATQ.TotalFees12 = calucateLoanRepaymentResponse.ServiceFee + calucateLoanRepaymentResponse.Fees;
+            this.ATQ.AmountRepayable6 = response.AmountRepayable;
+            this.ATQ.MonthlyInstalment6 = response.MonthlyDeduction;
+            response = RestClasses.CalculateLoanFinancials(this.ATQ.LoanAmount, 12, this.ATQ.Insurance);
+            this.ATQ.Interest12 = response.TotalInterest;
+            this.ATQ.TotalFees12 = response.ServiceFee + response.Fees;
             this.ATQ.TotalCost12 = this.ATQ.Interest12 + this.ATQ.TotalFees12;
-            this.ATQ.AmountRepayable12 = calucateLoanRepaymentResponse.AmountRepayable;
-            this.ATQ.MonthlyInstalment12 = calucateLoanRepaymentResponse.MonthlyDeduction;
+            this.ATQ.AmountRepayable12 = response.AmountRepayable;
+            this.ATQ.MonthlyInstalment12 = response.MonthlyDeduction;
             // The edits are bound to ATQ, whose fields were just set in code. Resetting the
             // bindings makes every edit re-read its value, so the new figures appear.
             this.bsAllTermsQuote.ResetBindings(true);
@@ -210,48 +210,48 @@ namespace DordeVo
             // PDFs are written to a Temp folder beside the executable. Each file name is fixed per
             // customer, so a new export replaces the previous file of the same name.
             directoryName += "\\Temp\\";
-            rptAllTermsCalc rptAllTermsCalc = new rptAllTermsCalc();
+            rptAllTermsCalc report = new rptAllTermsCalc();
             try
             {
-                rptAllTermsCalc.bsAllTerms.DataSource = ATQ;
+                report.bsAllTerms.DataSource = ATQ;
                 // Without a customer the quote goes to the e-mail address typed on this screen.
                 // With a customer the mail form is keyed by the customer number instead, and no
                 // SendTo is set.
                 if (CustNumber == "NA")
                 {
-                    rptAllTermsCalc.ExportToPdf(directoryName + "QuaraRio Quotation Quote.pdf");
+                    report.ExportToPdf(directoryName + "QuaraRio Quotation Quote.pdf");
                     // The report is disposed straight after export. The mail form receives only
                     // the file path, not the report.
-                    rptAllTermsCalc.Dispose();
-                    frmSendMailC frmSendMailC = new frmSendMailC();
-                    frmSendMailC.MTypeNumber = "0";
-                    frmSendMailC.IsNew = true;
-                    frmSendMailC.SendTo = ATQ.Email;
-                    frmSendMailC.MailAttachment = directoryName + "QuaraRio Quotation Quote.pdf";
-                    frmSendMailC.MType = MelvinixCore.Classes.eNums.MailType.Quote;
-                    frmSendMailC.iSubject = "QuaraRio Quotation";
-                    frmSendMailC.PDFFile = directoryName + "QuaraRio Quotation Quote.pdf";
-                    frmSendMailC.Show();
+                    report.Dispose();
+                    frmSendMailC mailForm = new frmSendMailC();
+                    mailForm.MTypeNumber = "0";
+                    mailForm.IsNew = true;
+                    mailForm.SendTo = ATQ.Email;
+                    mailForm.MailAttachment = directoryName + "QuaraRio Quotation Quote.pdf";
+                    mailForm.MType = MelvinixCore.Classes.eNums.MailType.Quote;
+                    mailForm.iSubject = "QuaraRio Quotation";
+                    mailForm.PDFFile = directoryName + "QuaraRio Quotation Quote.pdf";
+                    mailForm.Show();
                 }
                 else
                 {
                     // The trimmed number is appended with no space. For example, " 1042 " gives
                     // "QuaraRio Quotation1042.pdf" and the subject "C1042/PFQUOTE/".
-                    rptAllTermsCalc.ExportToPdf(directoryName + "QuaraRio Quotation" + CustNumber.Trim() + ".pdf");
-                    rptAllTermsCalc.Dispose();
-                    frmSendMailC frmSendMailC2 = new frmSendMailC();
-                    frmSendMailC2.MTypeNumber = CustNumber.Trim();
-                    frmSendMailC2.IsNew = true;
-                    frmSendMailC2.MailAttachment = directoryName + "QuaraRio Quotation" + CustNumber.Trim() + ".pdf";
-                    frmSendMailC2.MType = MelvinixCore.Classes.eNums.MailType.Customers;
-                    frmSendMailC2.iSubject = "C" + CustNumber.Trim() + "/PFQUOTE/";
-                    frmSendMailC2.PDFFile = directoryName + "QuaraRio Quotation" + CustNumber.Trim() + ".pdf";
-                    frmSendMailC2.Show();
+                    report.ExportToPdf(directoryName + "QuaraRio Quotation" + CustNumber.Trim() + ".pdf");
+                    report.Dispose();
+                    frmSendMailC mailForm = new frmSendMailC();
+                    mailForm.MTypeNumber = CustNumber.Trim();
+                    mailForm.IsNew = true;
+                    mailForm.MailAttachment = directoryName + "QuaraRio Quotation" + CustNumber.Trim() + ".pdf";
+                    mailForm.MType = MelvinixCore.Classes.eNums.MailType.Customers;
+                    mailForm.iSubject = "C" + CustNumber.Trim() + "/PFQUOTE/";
+                    mailForm.PDFFile = directoryName + "QuaraRio Quotation" + CustNumber.Trim() + ".pdf";
+                    mailForm.Show();
                 }
             }
             catch (Exception ex)
             {
-                rptAllTermsCalc.Dispose();
+                report.Dispose();
                 MessageBox.Show(ex.GetBaseException().Message, "Mail not sent", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
@@ -339,12 +339,12 @@ namespace DordeVo
         /// </summary>
         private void btnPrint_Click(object sender, EventArgs e)
         {
-            rptAllTermsCalc rptAllTermsCalc = new rptAllTermsCalc();
-            rptAllTermsCalc.bsAllTerms.DataSource = ATQ;
-            DevExpress.XtraReports.UI.ReportPrintTool reportPrintTool = new DevExpress.XtraReports.UI.ReportPrintTool(rptAllTermsCalc);
+            rptAllTermsCalc report = new rptAllTermsCalc();
+            report.bsAllTerms.DataSource = ATQ;
+            DevExpress.XtraReports.UI.ReportPrintTool reportPrintTool = new DevExpress.XtraReports.UI.ReportPrintTool(report);
             reportPrintTool.ShowPreviewDialog();
             reportPrintTool.Dispose();
-            rptAllTermsCalc.Dispose();
+            report.Dispose();
         }
 
         /// <summary>
